@@ -1,0 +1,57 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+[System.Serializable]
+public class DataTooltipGroup : IDataGroup
+{
+    public List<DataTooltip> data = null;
+
+    // 툴팁 테이블의 Json 파일 명
+    public static string GetPath(string lang)
+    {
+        string path = string.Format("Json/Tooltips_{0}", lang);
+        return path;
+    }
+
+    // Json에서 빌드 후 호출
+    public void PostSerialize()
+    {
+        // Duplicate ids throw; after this only dict holds tooltips.
+        dict = new Dictionary<string, DataTooltip>();
+        foreach (var text in data)
+        {
+            dict.Add(text.id, text);
+        }
+
+        data.Clear();
+
+        foreach (DataTooltip text in dict.Values)
+        {
+            text.PostSerialize();
+        }
+    }
+
+    public bool IsValid()
+    {
+        return (0 < dict.Count && dict.Values.All(x => x.IsValid()));
+    }
+
+    public IData[] GetJson()
+    {
+        return dict.Values.ToArray();
+    }
+
+    public Dictionary<string, DataTooltip> dict = null;
+
+    /// <summary>
+    /// id의 툴팁을 찾는다
+    /// </summary>
+    public DataTooltip Find(string id)
+    {
+        DataTooltip text = null;
+        dict.TryGetValue(id, out text);
+
+        return text;
+    }
+}

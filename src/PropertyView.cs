@@ -1,0 +1,20 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+//! 한 개의 속성(PropertyView) 구현체
+public interface IPropertyView
+{
+    void Refresh(bool force = false);
+    void Show(bool on);
+}
+
+
+// 숨기기
+public class NullPropertyView : IPropertyView
+{
+    /// <summary>
+    /// Both calls do nothing, so this can fill a property slot that must stay blank.
+    /// </summary>
+    public void Refresh(bool force = false) { }
+    public void Show(bool on) { }
+}
