@@ -1,17 +1,6 @@
 using System.Collections.Generic;
 
 
-//! 디버프 효과
-public interface IBuff
-{
-    eBuffType Type { get; }
-
-    int TotalDuration { get; }
-    int RemainDuration { get; }
-
-    int DisplayNumber { get; }
-    ICard Target { get; }
-}
 
 
 /// <summary>

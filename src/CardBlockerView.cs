@@ -15,7 +15,7 @@ class CardBlockerView : CardView
         ShowProps(false);
 
         // All props are hidden except Duration.
-        m_props[(int)eCardRole.Duration].Show(true);
+        m_props[(int)ePropType.Turn].Show(true);
     }
     protected override void OnDataChanged(ICard card)
     {

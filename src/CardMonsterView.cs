@@ -64,7 +64,7 @@ class CardMonsterView : CardView
         else if (isNormal)
         {
             // 전이 전/후
-            m_props[(int)eCardRole.Damage].Show(false);
+            m_props[(int)ePropType.Damage].Show(false);
 
             // 일러
             SetSprite(m_monsterData.Sprite);

@@ -18,7 +18,7 @@ class CardPoisonView : CardView
         CardStat turn = new CardStat(m_data.duration);
         // The Duration prop gets a new CardStat built from the table's duration, not a stat held
         // by the card.
-        CardProperty durationUI = m_props[(int)eCardRole.Duration] as CardProperty;
+        CardProperty durationUI = m_props[(int)ePropType.Turn] as CardProperty;
         durationUI.SetStat(turn);
 
         durationUI.Show(true);

@@ -1,12 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-//! 한 개의 속성(PropertyView) 구현체
-public interface IPropertyView
-{
-    void Refresh(bool force = false);
-    void Show(bool on);
-}
 
 
 // 숨기기

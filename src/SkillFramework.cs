@@ -218,7 +218,7 @@ abstract class SkillBase : MonoBehaviour, ISkill {
         if (0 < target.Block) {
             return false;
         }
-        if (target.State != eCardState.None) {
+        if (target.State != eCardState.Normal) {
             return false;
         }
         if (!(target.Index - m_caster.Index).IsUnit()) {

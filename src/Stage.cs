@@ -383,12 +383,12 @@ public class StageCards {
     }
 
     /// <summary>
-    /// Scans the whole row regardless of startCol and endCol and returns null entries for empty
+    /// Scans the row from startCol to endCol (both inclusive) and returns null entries for empty
     /// cells.
     /// </summary>
     public ICard[] GetCardsInRow(int row, int startCol, int endCol) {
         var retval = new List<ICard>();
-        for (int c=0; c<Count.col; ++c) {
+        for (int c=startCol; c<=endCol; ++c) {
             var cell = new CellIndex(row, c);
             var card = GetCard(cell);
             retval.Add(card);
@@ -399,12 +399,12 @@ public class StageCards {
 
 
     /// <summary>
-    /// Scans the whole column regardless of startRow and endRow and returns null entries for empty
+    /// Scans the column from startRow to endRow (both inclusive) and returns null entries for empty
     /// cells.
     /// </summary>
     public ICard[] GetCardsInCol(int col, int startRow, int endRow) {
         var retval = new List<ICard>();
-        for (int r=0; r<Count.row; ++r) {
+        for (int r=startRow; r<=endRow; ++r) {
             var cell = new CellIndex(r, col);
             var card = GetCard(cell);
             retval.Add(card);
@@ -533,7 +533,7 @@ public class Stage : MonoBehaviour {
             return;
         }
 
-        if (eCardState.Alive == target.State) {
+        if (eCardState.Normal == target.State) {
             var result = OnNormalContact(m_hero, target);
 
             // 何にも触ってなかったら戻る
