@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
 using StandIn;
@@ -31,11 +30,7 @@ public static class Commands
         {
             result = Run(args);
         }
-        catch (FormatException)
-        {
-            result = "bad command: " + line;
-        }
-        catch (IndexOutOfRangeException)
+        catch (BadCommand)
         {
             result = "bad command: " + line;
         }
@@ -49,30 +44,34 @@ public static class Commands
         switch (args[0].ToLowerInvariant())
         {
             case "seed":
-                Host.Seed(Int(args[1]));
+                Host.Seed(Int(args, 1));
                 return string.Empty;
             case "wait":
-                Host.Run(Float(args[1]));
+                Host.Run(Float(args, 1));
                 return string.Empty;
             case "tap":
                 Host.Tap(Vector2.zero);
                 return string.Empty;
             case "key":
                 KeyCode code;
-                if (!Enum.TryParse(args[1], true, out code))
+                if (!Enum.TryParse(Arg(args, 1), true, out code))
                 {
                     return "no key " + args[1];
                 }
                 Host.KeyUp(code);
                 return string.Empty;
             case "press":
-                return Press(args[1]);
+                return Press(Arg(args, 1));
             case "hold":
-                return args.Length >= 4 ? HoldCard(Int(args[1]), Int(args[2]), Float(args[3])) : Hold(args[1], Float(args[2]));
+                if (args.Length >= 4)
+                {
+                    return HoldCard(Int(args, 1), Int(args, 2), Float(args, 3));
+                }
+                return Hold(Arg(args, 1), Float(args, 2));
             case "swipe":
-                return Swipe(args[1], Float(args[2]));
+                return Swipe(Arg(args, 1), Float(args, 2));
             case "click":
-                return Click(Int(args[1]), Int(args[2]));
+                return Click(Int(args, 1), Int(args, 2));
             case "show":
                 return Show();
             case "board":
@@ -266,7 +265,10 @@ public static class Commands
     {
         StringBuilder sb = new StringBuilder();
         sb.Append(card.Type).Append(' ').Append(card.State);
-        sb.Append(" HP ").Append(card.HP.Total.value).Append('/').Append(card.HP.Total.max);
+        if (card.HP.Total.max > 0)
+        {
+            sb.Append(" HP ").Append(card.HP.Total.value).Append('/').Append(card.HP.Total.max);
+        }
         Stat(sb, "Damage", card.Damage);
         Stat(sb, "Armor", card.Armor);
         Stat(sb, "Block", card.Block);
@@ -358,13 +360,38 @@ public static class Commands
         return true;
     }
 
-    static int Int(string s)
+    // --- arguments ---
+
+    class BadCommand : Exception
     {
-        return int.Parse(s, CultureInfo.InvariantCulture);
     }
 
-    static float Float(string s)
+    static string Arg(string[] args, int index)
     {
-        return float.Parse(s, CultureInfo.InvariantCulture);
+        if (args.Length <= index)
+        {
+            throw new BadCommand();
+        }
+        return args[index];
+    }
+
+    static int Int(string[] args, int index)
+    {
+        int value;
+        if (!int.TryParse(Arg(args, index), NumberStyles.Integer, CultureInfo.InvariantCulture, out value))
+        {
+            throw new BadCommand();
+        }
+        return value;
+    }
+
+    static float Float(string[] args, int index)
+    {
+        float value;
+        if (!float.TryParse(Arg(args, index), NumberStyles.Float, CultureInfo.InvariantCulture, out value))
+        {
+            throw new BadCommand();
+        }
+        return value;
     }
 }

@@ -21,7 +21,16 @@ public static class Program
             }
 
             Console.WriteLine("> " + line.Trim());
-            string result = Commands.Execute(line);
+            string result;
+            try
+            {
+                result = Commands.Execute(line);
+            }
+            catch (Exception e)
+            {
+                // As Unity logs a script's exception and plays on.
+                result = e.ToString();
+            }
             if (result.Length != 0)
             {
                 Console.WriteLine(result);

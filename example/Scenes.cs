@@ -158,10 +158,7 @@ public static class Scenes
         GameObject skills = Node("SkillPanel", frame);
         for (int i = 1; i <= 2; ++i)
         {
-            GameObject slot = Node("Skill" + i, skills);
-            Image image = slot.AddComponent<Image>();
-            Button button = slot.AddComponent<Button>();
-            button.image = image;
+            GameObject slot = NewButton("Skill" + i, skills, null, null, null).gameObject;
             Add(Label("Text", slot, string.Empty), "Scaler");
             Add(slot, "SkillSlotPanel");
         }
@@ -170,6 +167,7 @@ public static class Scenes
 
         // inventory
         GameObject inventory = Node("InventoryPanel", canvas);
+        Sprite locked = NewSprite("Locked");
         for (int i = 0; i < GameInstance.InventorySlotCount; ++i)
         {
             GameObject slot = Node("Slot" + (i + 1), inventory);
@@ -178,7 +176,7 @@ public static class Scenes
             Component slotPanel = Add(slot, "InventorySlotPanel");
             SetField(slotPanel, "Index", i);
             SetField(slotPanel, "UnlockByGold", true);
-            SetField(slotPanel, "LockedImage", NewSprite("Locked"));
+            SetField(slotPanel, "LockedImage", locked);
         }
         Add(inventory, "InventoryPanel");
 
@@ -217,9 +215,7 @@ public static class Scenes
 
         Node("Background", card).AddComponent<Image>();
         Node("Image", card).AddComponent<Image>();
-        GameObject button = Node("Button", card);
-        button.AddComponent<Image>();
-        button.AddComponent<Button>().image = button.GetComponent<Image>();
+        NewButton("Button", card, null, null, null);
 
         GameObject props = Node("Props", card);
         foreach (string name in new string[] { "HP", "Damage", "Armor", "Gold", "Turn", "Poison" })
@@ -231,13 +227,13 @@ public static class Scenes
     }
 
     /// <summary>
-    /// YesNoDialog's parts: Subject and Text labels, Yes and No buttons with a Text label each.
+    /// YesNoDialog's parts: Subject and Message labels, Yes and No buttons with a Text label each.
     /// </summary>
     static void NewMainDialog(GameObject canvas)
     {
         GameObject dialog = Node("MainDialog", canvas);
         Label("Subject", dialog, string.Empty);
-        Label("Text", dialog, string.Empty);
+        Label("Message", dialog, string.Empty);
         NewButton("Yes", dialog, "Yes", null, null);
         NewButton("No", dialog, "No", null, null);
         Add(dialog, "MainDialog");
@@ -264,7 +260,7 @@ public static class Scenes
         GameObject tooltip = Node("SkillTooltip", canvas);
         Label("Name", tooltip, string.Empty);
         Node("Icon", tooltip).AddComponent<Image>();
-        Label("Text", tooltip, string.Empty);
+        Label("Tooltip", tooltip, string.Empty);
         Label("Cool", tooltip, string.Empty);
         Add(tooltip, "SkillTooltip");
         tooltip.SetActive(false);

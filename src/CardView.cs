@@ -44,8 +44,8 @@ public class CardView : MonoBehaviour, ICardView
     // A press held this long opens the card's info, as SkillPanel's tooltip.
     const float HoldSec = 0.5f;
 
-    protected ICard m_card;
-    protected CardViewCreationParam m_param;
+    ICard m_card;
+    CardViewCreationParam m_param;
     protected IPropertyView[] m_props;
     protected IdleEffect m_spriteAnim;
 

@@ -68,7 +68,7 @@ public struct CellIndex {
     /// Exactly one step along a row or a column; a diagonal step is not a unit.
     /// </summary>
     public bool IsUnit() {
-        return Math.Abs(row) + Math.Abs(col) == 1;
+        return (row == 0 && (col == 1 || col == -1)) || (col == 0 && (row == 1 || row == -1));
     }
 
     public CellIndex UnitDirection() {
