@@ -109,8 +109,9 @@ public static class Scenes
 
         GameObject prefab = Host.NewPrefab("InfoPanel");
         Size(prefab, 800, 1200);
-        Node("Ad", prefab).AddComponent<Image>();
-        Label("AdText", prefab, string.Empty);
+        GameObject ad = Node("Ad", prefab);
+        ad.AddComponent<Image>();
+        Label("AdText", ad, string.Empty);
         Node("Portrait", prefab).AddComponent<Image>();
         Label("Text", prefab, string.Empty);
         NewButton("Skill1", prefab, null, null, null);
