@@ -92,7 +92,7 @@ public class CardTypeSelector {
                 continue;
             }
 
-            if (rand <= m_accumulated[i]) {
+            if (rand < m_accumulated[i]) {
                 return (eCardType)i;
             }
         }

@@ -192,7 +192,7 @@ public class DataLoot : IData
 
     /// <summary>
     /// The roll uses the last card's AccumulatedDice as the range; pick is in [0, total) and
-    /// compared with &lt;=, so with totals 3, 8 a pick of 3 falls to the second card. A total of 0
+    /// compared with &lt;, so with totals 3, 8 a pick of 3 falls to the second card. A total of 0
     /// makes Random.Range return 0 and the first card with positive dice is chosen.
     /// </summary>
     T PickAs<T>(DataCard[] cards) where T : DataCard
@@ -206,7 +206,7 @@ public class DataLoot : IData
             {
                 var card = cards[i];
                 // Cards with zero dice are skipped even when the pick matches their total.
-                if (card.dice > 0 && pick <= card.AccumulatedDice)
+                if (card.dice > 0 && pick < card.AccumulatedDice)
                 {
                     return card as T;
                 }
@@ -341,7 +341,7 @@ public class DataLootGroup : IDataGroup
                 for (int i = 0; i < _groups.Count; ++i)
                 {
                     var loot = _groups[i];
-                    if (loot.dice > 0 && pick <= loot.AccumulatedDice)
+                    if (loot.dice > 0 && pick < loot.AccumulatedDice)
                     {
                         return loot.PickRandom();
                     }

@@ -81,8 +81,8 @@ public class DataStage : IData
     }
 
     /// <summary>
-    /// pick is in [0, total) and compared with &lt;=, so a pick equal to a running total goes to
-    /// that type. Types with zero running total are skipped.
+    /// pick is in [0, total) and compared with &lt;, so a pick equal to a running total goes to
+    /// the next type. Types with zero running total are skipped.
     /// </summary>
     public eCardType PickRandom(Dictionary<eCardType, int> waiting)
     {
@@ -101,7 +101,7 @@ public class DataStage : IData
         int pick = Random.Range(0, dices);
         foreach(var pair in accumulatedDices)
         {
-            if(0 < pair.Value && pick <= pair.Value)
+            if(0 < pair.Value && pick < pair.Value)
             {
                 var type = pair.Key;
                 return type;

@@ -83,7 +83,7 @@ public class MainScene : MonoBehaviour
                     else if (!m_selectMode.IsNormalMode())
                     {
                         Sound.Get().PlayClick();
-                        m_selectMode.Reset();
+                        UnityEngine.Object.FindObjectOfType<SkillPanel>().ResetSkillSelectMode();
                     }
                     else
                     {

@@ -528,7 +528,8 @@ public class Stage : MonoBehaviour {
 
         // 主人公が死んでいるなら何もしない
         // あるいはターゲットが空なら何もしない
-        if (false == m_hero.IsAlive() || 0 < (int)target.Block) {
+        if (false == m_hero.IsAlive() || 0 < (int)target.Block
+            || (eCardState.Loot == target.State && false == m_hero.IsNeighbor(target))) {
             Sound.Get().PlayMiss();
             return;
         }
