@@ -39,29 +39,29 @@ public static class Scenes
         Host.RegisterPrefab(CardPrefabPath, BuildCardPrefab());
 
         GameObject inApp = Host.NewPrefab("_InApp");
-        Add(inApp, "InApp");
+        inApp.AddComponent<InApp>();
         Host.RegisterPrefab(InAppPrefabPath, inApp);
     }
 
     static void BuildSplash()
     {
-        Add(Node("KeyEventDispatcher", null), "KeyEventDispatcher");
+        Node("KeyEventDispatcher", null).AddComponent<KeyEventDispatcher>();
 
         GameObject canvas = NewCanvas();
         GameObject root = Node("SplashScene", canvas);
         Label("PressStart", root, "Touch to start");
         Label("Version", root, string.Empty);
-        Add(root, "SplashScene");
+        root.AddComponent<SplashScene>();
     }
 
     static void BuildMenu()
     {
-        Add(Node("KeyEventDispatcher", null), "KeyEventDispatcher");
-        Add(Node("DataLoader", null), "DataLoader");
+        Node("KeyEventDispatcher", null).AddComponent<KeyEventDispatcher>();
+        Node("DataLoader", null).AddComponent<DataLoader>();
 
         GameObject canvas = NewCanvas();
         GameObject root = Node("MenuScene", canvas);
-        Component menu = Add(root, "MenuScene");
+        Component menu = root.AddComponent<MenuScene>();
         NewButton("Single4x4", root, "Single 4x4", menu, "OnSingle4x4");
         NewButton("Shop", root, "Shop", menu, "OnShop");
         NewButton("Score", root, "Score", menu, "OnLeaderboard");
@@ -73,9 +73,9 @@ public static class Scenes
 
     static void BuildPrepare()
     {
-        Add(Node("KeyEventDispatcher", null), "KeyEventDispatcher");
-        Add(Node("DataLoader", null), "DataLoader");
-        Add(Node("UnityAdManager", null), "UnityAdManager");
+        Node("KeyEventDispatcher", null).AddComponent<KeyEventDispatcher>();
+        Node("DataLoader", null).AddComponent<DataLoader>();
+        Node("UnityAdManager", null).AddComponent<UnityAdManager>();
 
         GameObject canvas = NewCanvas();
 
@@ -84,11 +84,11 @@ public static class Scenes
         list.AddComponent<ScrollRect>();
         Node("ListContent", list);
         Node("Scrollbar", listPanel).AddComponent<Scrollbar>();
-        Component listScript = Add(listPanel, "CharacterListPanel");
+        Component listScript = listPanel.AddComponent<CharacterListPanel>();
         SetField(listScript, "InfoPanelPrefab", InfoPanelPrefab());
 
         GameObject root = Node("PrepareScene", null);
-        Component prepare = Add(root, "PrepareScene");
+        Component prepare = root.AddComponent<PrepareScene>();
         NewButton("Left", canvas, "<", prepare, "OnLeftClick");
         NewButton("Right", canvas, ">", prepare, "OnRightClick");
         NewButton("Go", canvas, "Go", prepare, "OnGoClicked");
@@ -115,7 +115,7 @@ public static class Scenes
         Node("Portrait", prefab).AddComponent<Image>();
         Label("Text", prefab, string.Empty);
         NewButton("Skill1", prefab, null, null, null);
-        Add(prefab, "CharacterInfoPanel");
+        prefab.AddComponent<CharacterInfoPanel>();
 
         s_infoPanelPrefab = prefab;
         return prefab;
@@ -123,9 +123,9 @@ public static class Scenes
 
     static void BuildMain()
     {
-        Add(Node("KeyEventDispatcher", null), "KeyEventDispatcher");
-        Add(Node("DataLoader", null), "DataLoader");
-        Add(Node("UnityAdManager", null), "UnityAdManager");
+        Node("KeyEventDispatcher", null).AddComponent<KeyEventDispatcher>();
+        Node("DataLoader", null).AddComponent<DataLoader>();
+        Node("UnityAdManager", null).AddComponent<UnityAdManager>();
 
         GameObject canvas = NewCanvas();
         CanvasScaler scaler = canvas.AddComponent<CanvasScaler>();
@@ -141,10 +141,10 @@ public static class Scenes
         foreach (string name in new string[] { "Level", "Turn", "Exp", "Gold" })
         {
             GameObject text = Label(name, score, string.Empty);
-            Add(text, "Scaler");
+            text.AddComponent<Scaler>();
         }
         Label("TopScores", score, string.Empty);
-        Component scorePanel = Add(score, "ScorePanel");
+        Component scorePanel = score.AddComponent<ScorePanel>();
         NewButton("Retry", score, "Retry", scorePanel, "OnRetryClick");
         NewButton("Exit", score, "Exit", scorePanel, "OnExitClick");
 
@@ -152,7 +152,7 @@ public static class Scenes
         GameObject play = Node("PlayPanel", frame);
         Size(play, 1080, 1080);
         play.AddComponent<Image>();
-        Component playPanel = Add(play, "PlayPanel");
+        Component playPanel = play.AddComponent<PlayPanel>();
         SetField(playPanel, "CellPrefab", Resources.Load<GameObject>(CardPrefabPath));
 
         // skill panel
@@ -160,11 +160,11 @@ public static class Scenes
         for (int i = 1; i <= 2; ++i)
         {
             GameObject slot = NewButton("Skill" + i, skills, null, null, null).gameObject;
-            Add(Label("Text", slot, string.Empty), "Scaler");
-            Add(slot, "SkillSlotPanel");
+            Label("Text", slot, string.Empty).AddComponent<Scaler>();
+            slot.AddComponent<SkillSlotPanel>();
         }
-        Add(skills, "SkillPanel");
-        Add(frame, "Frame");
+        skills.AddComponent<SkillPanel>();
+        frame.AddComponent<Frame>();
 
         // inventory
         GameObject inventory = Node("InventoryPanel", canvas);
@@ -173,31 +173,31 @@ public static class Scenes
         {
             GameObject slot = Node("Slot" + (i + 1), inventory);
             NewButton("Button", slot, string.Empty, null, null);
-            Add(slot, "Scaler");
-            Component slotPanel = Add(slot, "InventorySlotPanel");
+            slot.AddComponent<Scaler>();
+            Component slotPanel = slot.AddComponent<InventorySlotPanel>();
             SetField(slotPanel, "Index", i);
             SetField(slotPanel, "UnlockByGold", true);
             SetField(slotPanel, "LockedImage", locked);
         }
-        Add(inventory, "InventoryPanel");
+        inventory.AddComponent<InventoryPanel>();
 
         NewSystemMessage(canvas);
         NewMainDialog(canvas);
         NewCardInfoDialog(canvas);
         NewSkillTooltip(canvas);
 
-        Add(Node("Stage", null), "Stage");
-        Add(Node("SelectMode", null), "SelectMode");
-        Add(Node("MainScene", null), "MainScene");
+        Node("Stage", null).AddComponent<Stage>();
+        Node("SelectMode", null).AddComponent<SelectMode>();
+        Node("MainScene", null).AddComponent<MainScene>();
     }
 
     static void BuildShop()
     {
-        Add(Node("KeyEventDispatcher", null), "KeyEventDispatcher");
+        Node("KeyEventDispatcher", null).AddComponent<KeyEventDispatcher>();
 
         GameObject canvas = NewCanvas();
         GameObject root = Node("ShopScene", canvas);
-        Component shop = Add(root, "ShopScene");
+        Component shop = root.AddComponent<ShopScene>();
         NewButton("RemoveAllAds", root, "Remove all ads", shop, "OnBuyRemoveAd");
         NewButton("Back", root, "Back", shop, "OnBack");
     }
@@ -211,7 +211,7 @@ public static class Scenes
         RectTransform rect = (RectTransform)card.transform;
         rect.sizeDelta = new Vector2(200, 280);
         rect.pivot = new Vector2(0.5f, 0.5f);
-        Component setting = Add(card, "CardMonsterSetting");
+        Component setting = card.AddComponent<CardMonsterSetting>();
         SetField(setting, "BossBackgroundImage", NewSprite("BossBackground"));
 
         Node("Background", card).AddComponent<Image>();
@@ -222,7 +222,7 @@ public static class Scenes
         foreach (string name in new string[] { "HP", "Damage", "Armor", "Gold", "Turn", "Poison" })
         {
             GameObject prop = Label(name, props, string.Empty);
-            Add(prop, "CardProperty");
+            prop.AddComponent<CardProperty>();
         }
         return card;
     }
@@ -237,7 +237,7 @@ public static class Scenes
         Label("Message", dialog, string.Empty);
         NewButton("Yes", dialog, "Yes", null, null);
         NewButton("No", dialog, "No", null, null);
-        Add(dialog, "MainDialog");
+        dialog.AddComponent<MainDialog>();
         dialog.SetActive(false);
     }
 
@@ -251,7 +251,7 @@ public static class Scenes
         Label("Armor", props, string.Empty);
         Label("Damage", props, string.Empty);
         Label("Tooltip", dialog, string.Empty);
-        Component info = Add(dialog, "CardInfoDialog");
+        Component info = dialog.AddComponent<CardInfoDialog>();
         NewButton("Close", dialog, "Close", info, "OnCloseClicked");
         dialog.SetActive(false);
     }
@@ -263,7 +263,7 @@ public static class Scenes
         Node("Icon", tooltip).AddComponent<Image>();
         Label("Tooltip", tooltip, string.Empty);
         Label("Cool", tooltip, string.Empty);
-        Add(tooltip, "SkillTooltip");
+        tooltip.AddComponent<SkillTooltip>();
         tooltip.SetActive(false);
     }
 
@@ -271,7 +271,7 @@ public static class Scenes
     {
         GameObject message = Node("SystemMessage", canvas);
         Label("Text", message, string.Empty);
-        Add(message, "SystemMessage");
+        message.AddComponent<SystemMessage>();
     }
 
     // --- small builders ---
@@ -332,16 +332,6 @@ public static class Scenes
         Sprite sprite = Sprite.Create(Texture2D.blackTexture, new Rect(0f, 0f, 1f, 1f), Vector2.zero);
         sprite.name = name;
         return sprite;
-    }
-
-    /// <summary>
-    /// Adds the game's script by class name (many of them are internal to the game's assembly).
-    /// </summary>
-    static Component Add(GameObject obj, string typeName)
-    {
-        Type type = typeof(Stage).Assembly.GetType(typeName, true);
-        MethodInfo add = typeof(GameObject).GetMethod("AddComponent", Type.EmptyTypes).MakeGenericMethod(type);
-        return (Component)add.Invoke(obj, null);
     }
 
     /// <summary>
