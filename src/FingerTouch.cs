@@ -6,11 +6,8 @@ using UnityEngine;
 /// </summary>
 public class FingerTouch
 {
-    private Vector2 m_position;
-
-    private FingerTouch(Vector2 position)
+    private FingerTouch()
     {
-        m_position = position;
     }
 
     /// <summary>
@@ -26,14 +23,13 @@ public class FingerTouch
             Touch touch = Input.GetTouch(i);
             if (touch.phase == TouchPhase.Began)
             {
-                touches.Add(new FingerTouch(touch.position));
+                touches.Add(new FingerTouch());
             }
         }
 
         if (touches.Count == 0 && Input.GetMouseButtonDown(0))
         {
-            var mouse = Input.mousePosition;
-            touches.Add(new FingerTouch(new Vector2(mouse.x, mouse.y)));
+            touches.Add(new FingerTouch());
         }
 
         return touches;

@@ -6,7 +6,6 @@ namespace UnityEngine.Advertisements
     public enum ShowResult
     {
         Failed,
-        Skipped,
         Finished
     }
 
@@ -20,26 +19,15 @@ namespace UnityEngine.Advertisements
         private static bool s_initialized = false;
 
         public static bool isInitialized { get { return s_initialized; } }
-        public static bool isSupported { get { return true; } }
 
         public static void Initialize(string gameId, bool testMode)
         {
             s_initialized = true;
         }
 
-        public static bool IsReady()
-        {
-            return s_initialized;
-        }
-
         public static bool IsReady(string placementId)
         {
             return s_initialized;
-        }
-
-        public static void Show(string placementId)
-        {
-            Show(placementId, null);
         }
 
         // Plays the ad at once and reports Finished; Failed when not initialised.

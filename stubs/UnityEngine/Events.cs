@@ -11,11 +11,6 @@ namespace UnityEngine.Events
     {
         protected List<Delegate> m_calls = new List<Delegate>();
 
-        public void RemoveAllListeners()
-        {
-            m_calls.Clear();
-        }
-
         // A copy with the same listeners (Instantiate gives each copy its own event).
         internal UnityEventBase Copy()
         {
@@ -28,7 +23,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { m_calls.Add(call); }
-        public void RemoveListener(UnityAction call) { m_calls.Remove(call); }
 
         public void Invoke()
         {
@@ -42,7 +36,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { m_calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { m_calls.Remove(call); }
 
         public void Invoke(T0 arg0)
         {
@@ -58,8 +51,6 @@ namespace UnityEngine.EventSystems
 {
     public enum EventTriggerType
     {
-        PointerEnter = 0,
-        PointerExit = 1,
         PointerDown = 2,
         PointerUp = 3,
         PointerClick = 4,

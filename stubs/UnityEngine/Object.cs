@@ -103,25 +103,16 @@ namespace UnityEngine
         [NonSerialized] internal bool m_asset;
         private bool m_activeSelf = true;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
-        public GameObject(string name, params Type[] components)
+        public GameObject(string name)
         {
             this.name = name;
             var rect = new RectTransform();
             rect.m_gameObject = this;
             m_components.Add(rect);
             Host.Register(this);
-            foreach (var type in components)
-            {
-                AddComponent(type);
-            }
         }
 
         public Transform transform { get { return (Transform)m_components[0]; } }
-        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return m_activeSelf; } }
 
         public bool activeInHierarchy
@@ -199,9 +190,9 @@ namespace UnityEngine
             return default(T);
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive = false)
+        public T GetComponentInChildren<T>()
         {
-            if (!includeInactive && !activeInHierarchy)
+            if (!activeInHierarchy)
             {
                 return default(T);
             }
@@ -212,7 +203,7 @@ namespace UnityEngine
             }
             foreach (var child in transform.m_children)
             {
-                found = child.gameObject.GetComponentInChildren<T>(includeInactive);
+                found = child.gameObject.GetComponentInChildren<T>();
                 if (found != null)
                 {
                     return found;
@@ -261,14 +252,9 @@ namespace UnityEngine
             return m_gameObject.GetComponent<T>();
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive = false)
+        public T GetComponentInChildren<T>()
         {
-            return m_gameObject.GetComponentInChildren<T>(includeInactive);
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
-            return m_gameObject.GetComponentsInChildren<T>(includeInactive);
+            return m_gameObject.GetComponentInChildren<T>();
         }
     }
 
@@ -322,7 +308,6 @@ namespace UnityEngine
         [NonSerialized] internal readonly List<Transform> m_children = new List<Transform>();
 
         public Vector3 localScale = Vector3.one;
-        public Vector3 localPosition;
 
         public Transform parent { get { return m_parent; } set { SetParent(value); } }
         public int childCount { get { return m_children.Count; } }
@@ -399,7 +384,7 @@ namespace UnityEngine
         public Vector2 sizeDelta = new Vector2(100f, 100f);
         public Vector2 anchoredPosition;
 
-        // Without anchors stretching, the rect is the size around the pivot.
-        public Rect rect { get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); } }
+        // Without anchors stretching, the rect is the size.
+        public Rect rect { get { return new Rect(0f, 0f, sizeDelta.x, sizeDelta.y); } }
     }
 }

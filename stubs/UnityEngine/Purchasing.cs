@@ -8,8 +8,6 @@ namespace UnityEngine.Purchasing
     public interface IStoreListener
     {
         void OnInitialized(IStoreController controller, IExtensionProvider extensions);
-        void OnInitializeFailed(InitializationFailureReason error);
-        PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e);
         void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason);
     }
 
@@ -17,7 +15,6 @@ namespace UnityEngine.Purchasing
     {
         ProductCollection products { get; }
         void InitiatePurchase(Product product);
-        void InitiatePurchase(string productId);
     }
 
     public interface IExtensionProvider
@@ -32,34 +29,21 @@ namespace UnityEngine.Purchasing
 
     public enum ProductType
     {
-        Consumable,
-        NonConsumable,
-        Subscription
+        Consumable
     }
 
     public enum PurchaseProcessingResult
     {
-        Complete,
-        Pending
+        Complete
     }
 
     public enum PurchaseFailureReason
     {
-        PurchasingUnavailable,
-        ExistingPurchasePending,
-        ProductUnavailable,
-        SignatureInvalid,
-        UserCancelled,
-        PaymentDeclined,
-        DuplicateTransaction,
-        Unknown
+        PaymentDeclined
     }
 
     public enum InitializationFailureReason
     {
-        PurchasingUnavailable,
-        NoProductsAvailable,
-        AppNotKnown
     }
 
     public static class AppleAppStore
@@ -87,7 +71,7 @@ namespace UnityEngine.Purchasing
     }
 
     // Store-specific ids of a product, by store name.
-    public class IDs : IEnumerable<KeyValuePair<string, string>>
+    public class IDs : IEnumerable
     {
         private Dictionary<string, string> m_ids = new Dictionary<string, string>();
 
@@ -102,14 +86,9 @@ namespace UnityEngine.Purchasing
             return m_ids.TryGetValue(store, out id) ? id : null;
         }
 
-        public IEnumerator<KeyValuePair<string, string>> GetEnumerator()
-        {
-            return m_ids.GetEnumerator();
-        }
-
         IEnumerator IEnumerable.GetEnumerator()
         {
-            return GetEnumerator();
+            return m_ids.GetEnumerator();
         }
     }
 
@@ -184,11 +163,6 @@ namespace UnityEngine.Purchasing
 
     public class PurchaseEventArgs
     {
-        internal PurchaseEventArgs(Product purchasedProduct)
-        {
-            this.purchasedProduct = purchasedProduct;
-        }
-
         public Product purchasedProduct { get; private set; }
     }
 
@@ -220,17 +194,6 @@ namespace UnityEngine.Purchasing
         {
             StandIn.Host.Write("Store: purchase of " + product.definition.id + " declined (unpaid)");
             m_listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
-        }
-
-        public void InitiatePurchase(string productId)
-        {
-            Product product = m_products.WithID(productId);
-            if (product == null)
-            {
-                StandIn.Host.Write("Store: no product " + productId);
-                return;
-            }
-            InitiatePurchase(product);
         }
 
         public T GetExtension<T>()

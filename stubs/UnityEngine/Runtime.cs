@@ -20,20 +20,14 @@ namespace UnityEngine
 
     public enum RuntimePlatform
     {
-        OSXEditor = 0,
         OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
         IPhonePlayer = 8,
         Android = 11,
-        LinuxPlayer = 13,
-        LinuxEditor = 16,
     }
 
     public enum NetworkReachability
     {
         NotReachable,
-        ReachableViaCarrierDataNetwork,
         ReachableViaLocalAreaNetwork,
     }
 
@@ -95,19 +89,12 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
-
         public void PlayOneShot(AudioClip clip)
         {
             if (clip != null)
             {
                 Host.Write("Sound: " + clip.name);
             }
-        }
-
-        public void Play()
-        {
-            PlayOneShot(clip);
         }
     }
 
@@ -211,16 +198,10 @@ namespace UnityEngine
     public enum TouchPhase
     {
         Began,
-        Moved,
-        Stationary,
-        Ended,
-        Canceled,
     }
 
     public struct Touch
     {
-        public int fingerId { get; internal set; }
-        public Vector2 position { get; internal set; }
         public TouchPhase phase { get; internal set; }
     }
 
@@ -231,12 +212,9 @@ namespace UnityEngine
         internal static Vector2? PendingTap;
         static readonly HashSet<KeyCode> s_keys = new HashSet<KeyCode>();
         static bool s_tapped;
-        static Vector2 s_tapPosition;
 
         // A host key press goes down and up within the frame.
         public static bool GetKeyUp(KeyCode key) { return s_keys.Contains(key); }
-        public static bool GetKeyDown(KeyCode key) { return s_keys.Contains(key); }
-        public static bool GetKey(KeyCode key) { return false; }
 
         public static int touchCount { get { return s_tapped ? 1 : 0; } }
 
@@ -247,23 +225,17 @@ namespace UnityEngine
                 throw new ArgumentException("Index out of bounds.");
             }
             var touch = new Touch();
-            touch.position = s_tapPosition;
             touch.phase = TouchPhase.Began;
             return touch;
         }
 
         public static bool GetMouseButtonDown(int button) { return s_tapped && button == 0; }
-        public static Vector3 mousePosition { get { return s_tapPosition; } }
 
         internal static void BeginFrame()
         {
             s_keys.UnionWith(PendingKeys);
             PendingKeys.Clear();
             s_tapped = PendingTap.HasValue;
-            if (s_tapped)
-            {
-                s_tapPosition = PendingTap.Value;
-            }
             PendingTap = null;
         }
 
@@ -278,33 +250,20 @@ namespace UnityEngine
             EndFrame();
             PendingKeys.Clear();
             PendingTap = null;
-            s_tapPosition = Vector2.zero;
         }
     }
 
     public enum KeyCode
     {
-        None = 0,
-        Backspace = 8,
-        Tab = 9,
         Return = 13,
         Escape = 27,
         Space = 32,
         Plus = 43,
-        Comma = 44,
         Minus = 45,
-        Period = 46,
-        Slash = 47,
         Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
         Equals = 61,
         A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Delete = 127,
-        UpArrow = 273,
-        DownArrow = 274,
-        RightArrow = 275,
-        LeftArrow = 276,
-        F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
-        Mouse0 = 323,
+        F1 = 282, F2, F5 = 286,
     }
 
     public class YieldInstruction

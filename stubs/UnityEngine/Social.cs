@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Social and UnityEngine.SocialPlatforms (sign-in, leaderboards, achievements kept in memory).
+// Stand-in for Unity's UnityEngine.Social and UnityEngine.SocialPlatforms (sign-in and leaderboards kept in memory, achievements logged).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -23,7 +23,6 @@ namespace UnityEngine.SocialPlatforms
     {
         string userID { get; }
         long value { get; }
-        string leaderboardID { get; }
         int rank { get; }
     }
 
@@ -32,7 +31,6 @@ namespace UnityEngine.SocialPlatforms
     {
         public string userID { get; set; }
         public long value { get; set; }
-        public string leaderboardID { get; set; }
         public int rank { get; set; }
     }
 
@@ -59,9 +57,6 @@ namespace UnityEngine
         // leaderboard id -> user id -> best score, boards in the order first reported
         private static Dictionary<string, Dictionary<string, long>> s_boards = new Dictionary<string, Dictionary<string, long>>();
         private static List<string> s_boardOrder = new List<string>();
-        // achievement id -> highest progress, in the order first reported
-        private static Dictionary<string, double> s_achievements = new Dictionary<string, double>();
-        private static List<string> s_achievementOrder = new List<string>();
 
         public static ILocalUser localUser { get { return s_localUser; } }
 
@@ -97,17 +92,6 @@ namespace UnityEngine
                 return;
             }
 
-            // Keeps the highest progress: an unlocked achievement stays unlocked.
-            double last;
-            if (s_achievements.TryGetValue(id, out last) == false)
-            {
-                s_achievementOrder.Add(id);
-                s_achievements[id] = progress;
-            }
-            else if (last < progress)
-            {
-                s_achievements[id] = progress;
-            }
             StandIn.Host.Write("Social: achievement " + id + " " + progress.ToString(CultureInfo.InvariantCulture));
             Answer(callback, true);
         }
@@ -156,33 +140,12 @@ namespace UnityEngine
             }
         }
 
-        public static void ShowAchievementsUI()
-        {
-            if (s_localUser.authenticated == false)
-            {
-                StandIn.Host.Write("Social: not signed in");
-                return;
-            }
-            if (s_achievementOrder.Count == 0)
-            {
-                StandIn.Host.Write("Achievements: none");
-                return;
-            }
-
-            foreach (string id in s_achievementOrder)
-            {
-                StandIn.Host.Write("Achievement " + id + ": " + s_achievements[id].ToString(CultureInfo.InvariantCulture));
-            }
-        }
-
-        // Signed out, no scores, no achievements (Host.Reset calls it).
+        // Signed out, no scores (Host.Reset calls it).
         internal static void ResetStandIn()
         {
             s_localUser.authenticated = false;
             s_boards.Clear();
             s_boardOrder.Clear();
-            s_achievements.Clear();
-            s_achievementOrder.Clear();
         }
 
         private static IScore[] Ranked(string board)
@@ -197,7 +160,7 @@ namespace UnityEngine
             var result = new IScore[ordered.Count];
             for (int i = 0; i < ordered.Count; i++)
             {
-                result[i] = new Score { userID = ordered[i].Key, value = ordered[i].Value, leaderboardID = board, rank = i + 1 };
+                result[i] = new Score { userID = ordered[i].Key, value = ordered[i].Value, rank = i + 1 };
             }
             return result;
         }

@@ -35,10 +35,8 @@ namespace UnityEngine.UI
     {
         public enum Transition
         {
-            None,
             ColorTint,
             SpriteSwap,
-            Animation,
         }
 
         public bool interactable = true;
