@@ -224,4 +224,17 @@ public class RuleTests
         Assert.Equal((2, 2, 2), (slime.HP.Total.max, (int)slime.Damage, (int)slime.Exp));
         Assert.Equal(4, ((DataPoison)Put(s, 0, 2, eCardType.Poison).Data).duration);
     }
+
+    [Fact]
+    public void Dash_HitsOnlyTheCardsBetweenHeroAndEdge()
+    {
+        var s = Play.Game(1, 1);
+        var ahead = Put(s, 2, 3, eCardType.Monster, 1);
+        var behind = Put(s, 2, 1, eCardType.Monster, 1);
+
+        Play.Do("press Skill2", "click 2 3");
+
+        Assert.Equal(0, (int)ahead.Armor);
+        Assert.Equal((1, 3), ((int)behind.Armor, (int)behind.HP));
+    }
 }
