@@ -3,23 +3,11 @@ using StandIn;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Play;
 
 public class BoardTests
 {
-    // Puts the table's card (row of its group) at a cell through the stage's own registered-card swap.
-    internal static ICard Put(Stage s, int r, int c, eCardType type, int row = 0)
-    {
-        var at = new CellIndex(r, c);
-        s.Cards.Register(at, s.DataLoader.Cards[type].GetJson()[row]);
-        s.Cards.ReplaceRegisteredCards();
-        var card = s.Cards.GetCard(at);
-        card.View.SetVisible(true);
-        return card;
-    }
-
-    internal static ICard At(Stage s, int r, int c) => s.Cards.GetCard(new CellIndex(r, c));
-
-    internal static int Misses() => Host.Log.Count(l => l == "Sound: Sounds/Miss");
+    internal static int Misses() => Play.Count("Sound: Sounds/Miss");
 
     internal static void Tap(ICard card) => Host.Click(card.GameObject.transform.Find("Button").gameObject);
 

@@ -33,6 +33,21 @@ static class Play
         return string.Join("\n", lines.Select(Commands.Execute));
     }
 
+    /// <summary>Puts the table's card (row of its group) at a cell through the stage's registered-card swap.</summary>
+    public static ICard Put(Stage s, int r, int c, eCardType type, int row = 0)
+    {
+        var at = new CellIndex(r, c);
+        s.Cards.Register(at, s.DataLoader.Cards[type].GetJson()[row]);
+        s.Cards.ReplaceRegisteredCards();
+        var card = s.Cards.GetCard(at);
+        card.View.SetVisible(true);
+        return card;
+    }
+
+    public static ICard At(Stage s, int r, int c) => s.Cards.GetCard(new CellIndex(r, c));
+
+    public static int Count(string text) => Host.Log.Count(l => l.Contains(text));
+
     public static bool Logged(string text)
     {
         return Host.Log.Any(l => l.Contains(text));

@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using Xunit;
+using static Play;
 
 public class PlayTests
 {
@@ -26,16 +27,7 @@ public class PlayTests
     static bool On(string path) => Obj(path).GetComponent<Button>().interactable;
     static bool Shown(string path) => Obj(path).activeSelf;
     static bool CardOn(Stage s, int r, int c) =>
-        GameObjectUtil.FindComponentInChildren<Button>(s.Cards.GetCard(new CellIndex(r, c)).GameObject, "Button").interactable;
-    static int Count(string text) => Host.Log.Count(l => l.Contains(text));
-
-    static ICard Put(Stage s, eCardType type, int r, int c)
-    {
-        var i = new CellIndex(r, c);
-        s.Cards.RemoveCard(i);
-        return s.Cards.CreateCard(type, i, true);
-    }
-
+        GameObjectUtil.FindComponentInChildren<Button>(At(s, r, c).GameObject, "Button").interactable;
     static ConsumePotion Potion(Stage s) =>
         new ConsumePotion(s.Cards.Hero, (DataPotion)s.DataLoader.PickRandom(1, eCardType.Potion));
 
@@ -67,7 +59,7 @@ public class PlayTests
         Assert.Equal(9, (int)hero.HP);
         Assert.Equal(2, s.Turn);
 
-        var m = Put(s, eCardType.Monster, 2, 1);
+        var m = Put(s, 2, 1, eCardType.Monster);
         int before = m.HP + m.Armor;
         Play.Do("press Skill2");
         Assert.True(Select.IsSkillSelectMode());
@@ -161,7 +153,7 @@ public class PlayTests
         var s = Play.Game(1);
         s.Props.AddExp(3);
         s.Cards.Hero.HP.Remove(9);
-        Put(s, eCardType.Monster, 2, 1).HP.AddBase(5);
+        Put(s, 2, 1, eCardType.Monster).HP.AddBase(5);
         Play.Do("click 2 1");
 
         Assert.False(s.Cards.Hero.IsAlive());
@@ -234,7 +226,7 @@ public class PlayTests
         Assert.Equal(7, Best(GPGSIds.leaderboard_score));
         Assert.Equal("#1. Player : 7", Txt("TopScores"));
 
-        var boss = Put(s, eCardType.Boss, 2, 1);
+        var boss = Put(s, 2, 1, eCardType.Boss);
         boss.Armor.Remove(boss.Armor);
         boss.HP.Remove(boss.HP - 2);
         Play.Do("click 2 1");
@@ -248,7 +240,7 @@ public class PlayTests
     {
         var s = Play.Game(2);
         var thr = s.Cards.Hero.Skills[2];
-        Put(s, eCardType.Monster, 2, 1);
+        Put(s, 2, 1, eCardType.Monster);
         Play.Do("press Skill2", "click 2 1");
         Assert.Equal(2, thr.RemainCool);
         Assert.False(thr.IsUsable());

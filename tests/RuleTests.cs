@@ -1,6 +1,7 @@
 using System.Linq;
 using Xunit;
 using static BoardTests;
+using static Play;
 
 public class RuleTests
 {
