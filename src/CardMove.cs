@@ -32,6 +32,12 @@ public class CardMove {
     /// once while the view is still moving.
     /// </summary>
     public void MoveCells(CardMoveInfo[] moveInfos, CardMoveFinishedDelegate onMoveFinished) {
+        // No view will report back, so the group is finished at once.
+        if (moveInfos.Length <= 0) {
+            onMoveFinished.Invoke();
+            return;
+        }
+
         // 移動前と後のインデックスを貯めて
         // 後でまとめて変更します
         List<KeyValuePair<CellIndex,CellIndex>> movedIndex = new List<KeyValuePair<CellIndex, CellIndex>>();
@@ -93,7 +99,7 @@ public class CardMove {
 
     public CardMoveInfo[] CreateCellMovesToUp(int col, int startRow, int endRow, float duration) {
         var cards = m_stage.Cards.GetCardsInCol(col, startRow, endRow);
-        return Zip(cards, CellIndex.right, duration);
+        return Zip(cards, CellIndex.up, duration);
     }
 
     public CardMoveInfo[] CreateCellMovesToDown(int col, int startRow, int endRow, float duration) {

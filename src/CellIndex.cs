@@ -16,6 +16,7 @@ public struct CellIndex {
     public static readonly CellIndex left = new CellIndex(0, -1);
     public static readonly CellIndex right = new CellIndex(0, 1);
     public static readonly CellIndex down = new CellIndex(-1, 0);
+    public static readonly CellIndex up = new CellIndex(1, 0);
 
     public CellIndex(int row, int col) {
         this.row = row;

@@ -47,7 +47,10 @@ public class DataSkill : IData
             // 타입 스트링을 스킬 타입으로 변환
             Type = (eSkillType)System.Enum.Parse(typeof(eSkillType), type_name, true);
         }
-        finally{}
+        catch
+        {
+            Type = eSkillType.None;
+        }
 
         SpriteNormal = TextureUtil.emptySprite;
         // Resources.Load returns null for a missing sprite, replacing the empty sprite and failing

@@ -108,8 +108,8 @@ public class MainDialog : YesNoDialog
             m_adCount = (m_adCount % m_adMax) + 1;
             if (m_adCount < targetCount)
             {
-                // When no ad can be shown, max becomes 1, so the count stays at 1 and an ad is
-                // tried again on every later retry.
+                // When no ad can be shown, max becomes 1, so the count stays at 1 and no ad is
+                // due on any later retry.
                 if (UnityAdManager.IsReady())
                 {
                     m_adCount = 1;

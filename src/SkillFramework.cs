@@ -203,6 +203,12 @@ abstract class SkillBase : MonoBehaviour, ISkill {
         return true;
     }
 
+    void OnDestroy() {
+        if (m_stage != null) {
+            m_stage.Props.OnTurnChanged -= OnTurnChanged;
+        }
+    }
+
     public virtual bool IsUsable() {
         return m_remainTurn <= 0;
     }

@@ -43,6 +43,8 @@ internal class SkillSlotPanel : MonoBehaviour
         {
             // normal
             m_image.sprite = m_skill.Data.SpriteNormal;
+            // An empty slot before may have left the image transparent.
+            m_image.color = Color.white;
             // clicked
             // disabled
             this.Button.transition = Selectable.Transition.SpriteSwap;

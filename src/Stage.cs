@@ -424,6 +424,7 @@ public class Stage : MonoBehaviour {
 
     CardHero m_hero;
     bool m_coroutine;
+    bool m_finished;
 
     public float NewCellShowSec = 0.1f;
     public float HeroCellMoveDuration = 0.1f;
@@ -502,6 +503,7 @@ public class Stage : MonoBehaviour {
         m_skillPanel.SetHero(m_hero);
 
         m_coroutine = false;
+        m_finished = false;
         GameInstance.Bonus = new RewardedVideoBonus();
 
         // Called by hand because Start sets level 1 before this handler is subscribed.
@@ -879,7 +881,12 @@ public class Stage : MonoBehaviour {
         return false == m_hero.IsAlive();
     }
 
+    // A death is seen by AddTurn and again after the move; the finish starts once.
     void ProcessFinish() {
+        if (m_finished) {
+            return;
+        }
+        m_finished = true;
         StartCoroutine(CoroutineFinish());
     }
 

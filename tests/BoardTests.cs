@@ -99,6 +99,11 @@ public class BoardTests
         Assert.True(fresh.View.IsVisible());
         Assert.Equal(16, Enumerable.Range(0, 16).Count(i => At(s, i / 4, i % 4) != null));
         Assert.Equal(2, s.Turn);
+
+        Assert.All(s.Move.CreateCellMovesToUp(0, 0, 1, 0.1f), m => Assert.Equal(new CellIndex(1, 0), m.direction));
+        bool done = false;
+        s.Move.MoveCells(new CardMoveInfo[0], () => done = true);
+        Assert.True(done);
     }
 
     [Fact]

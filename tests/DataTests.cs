@@ -64,6 +64,10 @@ public class DataTests
         Assert.Equal("Quit the game?", loader.Texts.Find("exit_text"));
         Assert.Equal("Knight. Dashes to the edge of the board.", loader.PickHero(1).Tooltip.text);
         Assert.Equal(eSkillType.Throw, loader.PickHero(2).Skills[DataHero.DefaultSkillCount].Type);
+
+        var unknown = new DataSkill(eSkillType.Dash, 1) { type_name = "Fly" };
+        unknown.PostSerialize();
+        Assert.False(unknown.IsValid());
     }
 
     [Fact]

@@ -59,6 +59,14 @@ public class PlayTests
         Assert.Equal(9, (int)hero.HP);
         Assert.Equal(2, s.Turn);
 
+        // a slot emptied and then given a skill shows its button again
+        var slot = Obj("Skill1").GetComponent<SkillSlotPanel>();
+        var none = hero.GameObject.AddComponent<SkillNone>();
+        none.Init(new SkillInitParam(s, 0));
+        slot.SetSkill(none);
+        slot.SetSkill(hero.Skills[1]);
+        Assert.Equal(Color.white, Obj("Skill1").GetComponent<Image>().color);
+
         var m = Put(s, 2, 1, eCardType.Monster);
         int before = m.HP + m.Armor;
         Play.Do("press Skill2");
@@ -157,7 +165,7 @@ public class PlayTests
         Play.Do("click 2 1");
 
         Assert.False(s.Cards.Hero.IsAlive());
-        Assert.True(Play.Logged("Sound: Sounds/Dead"));
+        Assert.Equal(1, Count("Sound: Sounds/Dead"));
         Assert.False(CardOn(s, 2, 1));
         Assert.False(CardOn(s, 3, 3));
         Assert.False(On("Skill1"));
