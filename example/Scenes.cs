@@ -203,7 +203,8 @@ public static class Scenes
     }
 
     /// <summary>
-    /// The card as the contract lays it out; CardFactory adds the card and view classes to copies.
+    /// The card prefab with the children the card scripts look up by name; CardFactory adds the card
+    /// and view classes to copies.
     /// </summary>
     static GameObject BuildCardPrefab()
     {

@@ -148,8 +148,8 @@ public class BoardTests
 
         var boss = Put(s, 2, 3, eCardType.Boss);
         boss.Armor.Remove(9);
-        boss.HP.Remove((int)boss.HP - 1);
-        int exp = s.Props.Exp + (int)boss.Exp + s.Data.score;
+        boss.HP.Remove(boss.HP - 1);
+        int exp = s.Props.Exp + boss.Exp + s.Data.score;
         Assert.True(s.StageTurn > 1);
         Play.Do("click 2 3");
 

@@ -51,7 +51,7 @@ public class PlayTests
     static SelectMode Select => Object.FindObjectOfType<SelectMode>();
 
     [Fact]
-    public void Job11_Skills_SkipTurnThrowTooltipAndCancel()
+    public void Skills_SkipTurnThrowTooltipAndCancel()
     {
         var s = Play.Game(2);
         var hero = s.Cards.Hero;
@@ -98,7 +98,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void Job12_Inventory_SlotsUseAndUnlock()
+    public void Inventory_SlotsUseAndUnlock()
     {
         var s = Play.Game(1);
         var hero = s.Cards.Hero;
@@ -134,7 +134,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void Job13_CardInfo_HoldShowsCloseAndEscapeHide()
+    public void CardInfo_HoldShowsCloseAndEscapeHide()
     {
         var s = Play.Game(2);
         var hero = s.Cards.Hero;
@@ -155,7 +155,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void Job14_Death_ReportsAndRetryRestarts()
+    public void Death_ReportsAndRetryRestarts()
     {
         ResetRetry();
         var s = Play.Game(1);
@@ -191,7 +191,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void Job15_Leaving_EscapeClosesLayersThenAsksAndYesGoesToMenu()
+    public void Leaving_EscapeClosesLayersThenAsksAndYesGoesToMenu()
     {
         var s = Play.Game(2);
         Play.Do("hold 2 2 0.6", "press Skill2", "hold Skill2 0.6");
@@ -224,7 +224,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void Job16_Scores_PeriodicReportAndAchievements()
+    public void Scores_PeriodicReportAndAchievements()
     {
         var s = Play.Game(1);
         s.Props.AddExp(7);
@@ -247,21 +247,21 @@ public class PlayTests
     public void Cooldown_CountsDownPerTurnAndBlocksUseWhileCooling()
     {
         var s = Play.Game(2);
-        var thr = s.Cards.Hero.Skills[2];
+        var throwSkill = s.Cards.Hero.Skills[2];
         Put(s, 2, 1, eCardType.Monster);
         Play.Do("press Skill2", "click 2 1");
-        Assert.Equal(2, thr.RemainCool);
-        Assert.False(thr.IsUsable());
+        Assert.Equal(2, throwSkill.RemainCool);
+        Assert.False(throwSkill.IsUsable());
         Assert.False(On("Skill2"));
         Play.Do("press Skill2");
-        Select.SetSkillSelectMode(thr);
+        Select.SetSkillSelectMode(throwSkill);
         Assert.True(Select.IsNormalMode());
 
         Play.Do("press Skill1");
         Assert.Equal("1/2", Txt("Skill2/Text"));
         Assert.False(On("Skill2"));
         Play.Do("press Skill1");
-        Assert.Equal(0, thr.RemainCool);
+        Assert.Equal(0, throwSkill.RemainCool);
         Assert.Equal("2/2", Txt("Skill2/Text"));
         Assert.True(On("Skill2"));
         Assert.True(On("Skill1"));

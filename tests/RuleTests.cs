@@ -5,14 +5,14 @@ using static Play;
 
 public class RuleTests
 {
-    static (int, int) VM(CardStat s) => (s.Total.value, s.Total.max);
+    static (int, int) ValueMax(CardStat s) => (s.Total.value, s.Total.max);
 
     [Fact]
     public void CardStat_RemoveOptionFirst_FillCapped_AddBase_Reset()
     {
         var armor = new CardStat(1);
         armor.SetOption(new ClampedInt(2));
-        Assert.Equal((3, 3), VM(armor));
+        Assert.Equal((3, 3), ValueMax(armor));
         Assert.Equal(2, armor.Remove(2));
         Assert.Equal((0, 1), ((int)armor.Option, (int)armor));
         Assert.Equal(1, armor.Remove(3));
@@ -31,14 +31,14 @@ public class RuleTests
         Assert.Equal((10, true), ((int)hp, hp.IsMax()));
         hp.Remove(4);
         hp.AddBase(2);
-        Assert.Equal((8, 12), VM(hp));
+        Assert.Equal((8, 12), ValueMax(hp));
 
         var stat = new CardStat(3);
         stat.SetOption(new ClampedInt(2));
         stat.Reset(includeOption: false);
-        Assert.Equal((2, 5), VM(stat));
+        Assert.Equal((2, 5), ValueMax(stat));
         stat.Reset(includeOption: true);
-        Assert.Equal((0, 5), VM(stat));
+        Assert.Equal((0, 5), ValueMax(stat));
     }
 
     [Fact]
@@ -79,7 +79,7 @@ public class RuleTests
         hero.HP.Remove(1);
         var potion = Put(s, 2, 3, eCardType.Potion);
         potion.UseSkill(hero);
-        Assert.Equal((10, 10), VM(hero.HP));
+        Assert.Equal((10, 10), ValueMax(hero.HP));
         Assert.False(potion.IsAlive());
 
         Put(s, 2, 1, eCardType.Potion).UseSkill(hero);
@@ -117,7 +117,7 @@ public class RuleTests
         var s = Play.Game(1, 1);
         var hero = s.Cards.Hero;
         Put(s, 2, 3, eCardType.Heart).UseSkill(hero);
-        Assert.Equal((12, 12), VM(hero.HP));
+        Assert.Equal((12, 12), ValueMax(hero.HP));
 
         var gold = Put(s, 2, 3, eCardType.Gold);
         int amount = gold.Gold;
