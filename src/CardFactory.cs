@@ -30,8 +30,8 @@ public class CardFactory {
 
     private void Init() {
         var prefab = Resources.Load<GameObject>("Prefabs/Main/Card/CardPrefab");
-        // Every type from 0 to 13 uses the same card prefab.
-        for (int i = 0; i < 14; ++i) {
+        // Every card type, None included, uses the same card prefab.
+        for (int i = 0; i < (int)eCardType.Count; ++i) {
             var type = (eCardType)i;
             m_prefabs.Add(type, prefab);
         }
@@ -175,13 +175,13 @@ public class CardFactory {
     private void SetAllDictionary(ref Dictionary<eCardType, int> dic, int value) {
         dic = new Dictionary<eCardType, int>();
         // Keys start at 1, so type 0 is never tracked in these counts.
-        for (int i = 1; i < 14; ++i) {
+        for (int i = (int)eCardType.Start; i < (int)eCardType.Count; ++i) {
             dic[(eCardType)i] = value;
         }
     }
 
     private void AddAllDictionary(ref Dictionary<eCardType, int> dic, int value) {
-        for (int i = 1; i < 14; ++i) {
+        for (int i = (int)eCardType.Start; i < (int)eCardType.Count; ++i) {
             dic[(eCardType)i] += value;
         }
     }

@@ -6,7 +6,7 @@ using UnityEngine;
 /// on the board.
 /// </summary>
 public class CardTypeSelector {
-    private static readonly int N = 14;
+    private static readonly int N = (int)eCardType.Count;
     int[] m_dices;
     int[] m_accumulated;
     int[] m_exist;

@@ -45,9 +45,9 @@ public class DataRandomGroup : DataCardGroup
     /// <returns>배열 인덱스는 eCardType을 따름</returns>
     public int[] GetDices(int group)
     {
-        // The size 14 must cover every eCardType value used as an index; types outside it are
+        // The size must cover every eCardType value used as an index; types outside it are
         // ignored.
-        int[] dices = new int[14];
+        int[] dices = new int[(int)eCardType.Count];
         for (int i = 0; i < dices.Length; ++i)
         {
             dices[i] = 0;
