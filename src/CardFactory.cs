@@ -115,7 +115,7 @@ public class CardFactory {
     /// </summary>
     private DataCard ChangeBalance(DataCard original) {
         var stage = m_stage.DataLoader.Stages;
-        var balance = (DataStageBalance)null;
+        DataStageBalance balance = null;
         var count = 0;
         var lastLevel = m_stage.DataLoader.Stages.GetLastLevel();
         if (lastLevel < m_stage.Level) {
@@ -208,7 +208,7 @@ public class CardFactory {
     }
 
     private GameObject FindPrefab(eCardType type) {
-        var ret = (GameObject)null;
+        GameObject ret = null;
         if (m_prefabs.TryGetValue(type, out ret)) {
             return ret;
         }

@@ -26,8 +26,8 @@ static class GameObjectUtil {
         // Depth-first: each child's whole subtree is searched before its next sibling, so the
         // first match in that order wins.
         for (int i = 0; i < parent.transform.childCount; i++) {
-            Transform parentTra = (Transform)parent.transform.GetChild(i);
-            GameObject child = parentTra.gameObject;
+            Transform childTransform = parent.transform.GetChild(i);
+            GameObject child = childTransform.gameObject;
             if (child.name.ToLower() == name.ToLower())
                 return child;
             var target = FindObjectInChildren(child, name);

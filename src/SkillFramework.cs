@@ -316,7 +316,7 @@ class SkillDash : SkillBase {
         var size = GameInstance.GetGameCellSize();
 
         var diff = target.Index - m_caster.Index;
-        var targets = (ICard[])null;
+        ICard[] targets = null;
         var index = target.Index;
         if (diff.HasLeft()) {
             index = new CellIndex(target.Row, 0);
@@ -677,7 +677,7 @@ class SkillShield : SkillBase {
     /// Equipped only if stronger than the target's current armor option, otherwise nothing changes.
     /// </summary>
     public static void Contact(ICard caster, ICard target, DataShield data) {
-        if (data.armor <= (int)target.Armor.Option) {
+        if (data.armor <= target.Armor.Option) {
             Sound.Get().PlayMiss();
             return;
         }
@@ -774,7 +774,7 @@ class SkillWeapon : SkillBase {
     /// only then.
     /// </summary>
     public static void Contact(ICard caster, ICard target, DataWeapon data) {
-        if (data.damage <= (int)target.Damage.Option) {
+        if (data.damage <= target.Damage.Option) {
             Sound.Get().PlayMiss();
             return;
         }

@@ -197,7 +197,7 @@ internal class SkillPanel : MonoBehaviour
     {
         for (int i = 0; i < m_skillSlots.Count; ++i)
         {
-            int skillIndex = (int)(i + 1);
+            int skillIndex = i + 1;
             bool enable = m_hero.Skills[skillIndex].IsUsable();
             UIUtil.SetEnable(m_skillSlots[i], enable);
         }

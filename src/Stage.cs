@@ -530,7 +530,7 @@ public class Stage : MonoBehaviour {
 
         // 主人公が死んでいるなら何もしない
         // あるいはターゲットが空なら何もしない
-        if (false == m_hero.IsAlive() || 0 < (int)target.Block
+        if (false == m_hero.IsAlive() || 0 < target.Block
             || (eCardState.Loot == target.State && false == m_hero.IsNeighbor(target))) {
             Sound.Get().PlayMiss();
             return;
@@ -619,7 +619,7 @@ public class Stage : MonoBehaviour {
     void OnPostNormalContact(SkillResult attackerResult) {
         foreach (var i in attackerResult.targets) {
             if (false == i.IsAlive()) {
-                Props.AddExp((int)i.Exp);
+                Props.AddExp(i.Exp);
 
                 i.ChangeState(eCardState.Loot);
 
@@ -768,7 +768,7 @@ public class Stage : MonoBehaviour {
         var front = Cards.GetCard(to);
 
         // 斜めに障壁があるなら移動しない
-        if (0 < (int)front.Block) {
+        if (0 < front.Block) {
             return new CardMoveInfo[0];
         }
 
@@ -818,7 +818,7 @@ public class Stage : MonoBehaviour {
 
                 var front = Cards.GetCard(index);
 
-                if (null != front && 0 < (int)front.Block) {
+                if (null != front && 0 < front.Block) {
                     to.row = r - direction.row;
                     break;
                 }
@@ -834,7 +834,7 @@ public class Stage : MonoBehaviour {
                 var index = new CellIndex(from.row, c);
                 var front = Cards.GetCard(index);
 
-                if (null != front && 0 < (int)front.Block) {
+                if (null != front && 0 < front.Block) {
                     to.col = c - direction.col;
                     break;
                 }
