@@ -274,7 +274,7 @@ class CharacterListPanel : MonoBehaviour
 	private void UpdateArrowVisible()
 	{
 		float delta = Mathf.Abs(m_scrollBarTargetValue - m_scrollBar.value);
-		bool visible = Mathf.Abs(delta) <= 0.01f;
+		bool visible = delta <= 0.01f;
 
 		UIUtil.SetVisible(m_left, visible);
 		UIUtil.SetVisible(m_right, visible);

@@ -76,7 +76,6 @@ public class DataLoader : MonoBehaviour
         foreach (var pair in Cards)
         {
             var type = pair.Key;
-            var card = pair.Value;
 
             Debug.Log(string.Format("Valid Check {0}", type.ToString()));
         }

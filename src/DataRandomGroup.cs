@@ -61,8 +61,7 @@ public class DataRandomGroup : DataCardGroup
             int type = (int)r.SpawnType;
             if (0 <= type && type < dices.Length)
             {
-                int dice = r.dice;
-                dices[type] += dice;
+                dices[type] += r.dice;
             }
         }
 
@@ -81,10 +80,8 @@ public class DataRandomGroup : DataCardGroup
 
         foreach( var card in data)
         {
-            var instance = card as DataRandom;
-
             // 지정된 카드가 생성할 수 있는 카드에 포함되지 않는다면 실패
-            if (false == m_types.Contains(instance.SpawnType))
+            if (false == m_types.Contains(card.SpawnType))
             {
                 return false;
             }

@@ -35,8 +35,7 @@ public class DataSkillGroup : IDataGroup
             type = "none";
         }
 
-        var skill = data.Find(x => x.type_name == type);
-        return skill;
+        return data.Find(x => x.type_name == type);
     }
 
     /// <summary>

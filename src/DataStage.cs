@@ -103,8 +103,7 @@ public class DataStage : IData
         {
             if(0 < pair.Value && pick < pair.Value)
             {
-                var type = pair.Key;
-                return type;
+                return pair.Key;
             }
         }
 

@@ -10,8 +10,7 @@ public class DataTooltipGroup : IDataGroup
     // 툴팁 테이블의 Json 파일 명
     public static string GetPath(string lang)
     {
-        string path = string.Format("Json/Tooltips_{0}", lang);
-        return path;
+        return string.Format("Json/Tooltips_{0}", lang);
     }
 
     // Json에서 빌드 후 호출

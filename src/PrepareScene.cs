@@ -16,7 +16,7 @@ public class PrepareScene : MonoBehaviour
 	void	Awake()
 	{
 		// キーイベントカスタマイズ
-		KeyEventDispatcher.Handler onKeyEsc = new KeyEventDispatcher.Handler(OnKeyEsc);
+		KeyEventDispatcher.Handler onKeyEsc = OnKeyEsc;
 		KeyEventDispatcher dispatcher = FindObjectOfType<KeyEventDispatcher>();
 		dispatcher.Register(KeyCode.Escape, KeyEvent.eTypes.KeyUp, onKeyEsc);
 

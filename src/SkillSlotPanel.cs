@@ -49,8 +49,7 @@ internal class SkillSlotPanel : MonoBehaviour
             // disabled
             this.Button.transition = Selectable.Transition.SpriteSwap;
 
-            SpriteState state;
-            state = new SpriteState();
+            SpriteState state = new SpriteState();
             state.pressedSprite = m_skill.Data.SpriteClicked;
             state.disabledSprite = m_skill.Data.SpriteDisabled;
             this.Button.spriteState = state;

@@ -19,7 +19,7 @@ public class SplashScene : MonoBehaviour
 	void Awake()
 	{
 		// キーイベントカスタマイズ
-		KeyEventDispatcher.Handler onKeyEsc = new KeyEventDispatcher.Handler(OnKeyEsc);
+		KeyEventDispatcher.Handler onKeyEsc = OnKeyEsc;
 		KeyEventDispatcher dispatcher = FindObjectOfType<KeyEventDispatcher>();
 		dispatcher.Register(KeyCode.Escape, KeyEvent.eTypes.KeyUp, onKeyEsc);
 
