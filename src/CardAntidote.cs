@@ -24,8 +24,8 @@ class CardAntidote : CardBase
         {
             // Every skill is expected to be a SkillAntidote. The as-cast gives null for any other
             // type.
-            SkillAntidote resource = skill as SkillAntidote;
-            resource.Init(m_data);
+            SkillAntidote antidoteSkill = skill as SkillAntidote;
+            antidoteSkill.Init(m_data);
         }
     }
     public override void ChangeState(eCardState state)

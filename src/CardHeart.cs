@@ -26,8 +26,8 @@ class CardHeart : CardBase
         {
             // Every skill is expected to be a SkillHeart. The as-cast gives null for any other
             // type.
-            SkillHeart resource = skill as SkillHeart;
-            resource.Init(m_data);
+            SkillHeart heartSkill = skill as SkillHeart;
+            heartSkill.Init(m_data);
         }
     }
     public override void ChangeState(eCardState state)

@@ -75,10 +75,10 @@ class CardMonster : CardBase
             // 청소 도구
             {
                 // [확률: 1%] 트래시 생성
-                bool isSuccess0 = (UnityEngine.Random.Range(0, 100) == 0);
+                bool isRareTrash = (UnityEngine.Random.Range(0, 100) == 0);
 
                 // [확률: (보스가 필드에 존재할 때) 35%] 트래시 생성
-                bool isSuccess1 = false;
+                bool isBossTrash = false;
                 if (m_bossExist)
                 {
                     // Rechecks the scene, so a boss already gone turns off the 35% roll.
@@ -87,11 +87,11 @@ class CardMonster : CardBase
                     {
                         int MAX = 10000;
                         // Range(0, 10000) < 3500 is a 35% chance.
-                        isSuccess1 = (Random.Range(0, MAX) < (int)(MAX * 0.35f));
+                        isBossTrash = (Random.Range(0, MAX) < (int)(MAX * 0.35f));
                     }
                 }
 
-                if (isSuccess0 || isSuccess1)
+                if (isRareTrash || isBossTrash)
                 {
                     // If no trash data is available, isTrash stays false and normal loot is
                     // rolled.

@@ -44,11 +44,11 @@ public class CardMove {
 
         foreach (var moveInfo in moveInfos) {
             var card = moveInfo.card;
-            var to = moveInfo.direction;
+            var direction = moveInfo.direction;
             var duration = moveInfo.duration;
 
             var from = card.Index;
-            var dest = card.Index + to;
+            var dest = card.Index + direction;
             movedIndex.Add(new KeyValuePair<CellIndex, CellIndex>(from, dest));
 
             card.SetIndex(dest);

@@ -26,8 +26,8 @@ class CardPotion : CardBase
         {
             // Every skill is expected to be a SkillPotion. The as-cast gives null for any other
             // type.
-            SkillPotion resource = skill as SkillPotion;
-            resource.Init(m_data);
+            SkillPotion potionSkill = skill as SkillPotion;
+            potionSkill.Init(m_data);
         }
     }
     public override void ChangeState(eCardState state)

@@ -27,8 +27,8 @@ class CardRandom : CardBase
         {
             // Every skill is expected to be a SkillRandom. Unlike the other cards, Init gets no
             // data.
-            SkillRandom resource = skill as SkillRandom;
-            resource.Init();
+            SkillRandom randomSkill = skill as SkillRandom;
+            randomSkill.Init();
         }
     }
 }

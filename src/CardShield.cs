@@ -26,8 +26,8 @@ class CardShield : CardBase
         {
             // Every skill on a shield card is expected to be a SkillShield. The as-cast gives null
             // for any other type.
-            SkillShield resource = skill as SkillShield;
-            resource.Init(m_data);
+            SkillShield shieldSkill = skill as SkillShield;
+            shieldSkill.Init(m_data);
         }
     }
     public override void ChangeState(eCardState state)

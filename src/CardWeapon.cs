@@ -26,8 +26,8 @@ class CardWeapon : CardBase
         {
             // Every skill on a weapon card is expected to be a SkillWeapon. The as-cast gives null
             // for any other type.
-            SkillWeapon resource = skill as SkillWeapon;
-            resource.Init(m_data);
+            SkillWeapon weaponSkill = skill as SkillWeapon;
+            weaponSkill.Init(m_data);
         }
     }
     public override void ChangeState(eCardState state)

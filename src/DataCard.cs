@@ -139,9 +139,9 @@ public abstract class DataCardGroup
         // 3.
         for (int i = group; 0 <= i; --i)
         {
-            List<DataCard> card = null;
-            if (m_data.TryGetValue(i, out card))
-                return card;
+            List<DataCard> cards = null;
+            if (m_data.TryGetValue(i, out cards))
+                return cards;
         }
 
         // No group at or below the request, including a negative one, gives an empty list.

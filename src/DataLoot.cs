@@ -332,15 +332,15 @@ public class DataLootGroup : IDataGroup
     {
         for (int g = group; g > 0; --g)
         {
-            List<DataLoot> _groups = null;
-            if (m_groups.TryGetValue(g, out _groups))
+            List<DataLoot> loots = null;
+            if (m_groups.TryGetValue(g, out loots))
             {
-                var last_loot = _groups[_groups.Count - 1];
+                var last_loot = loots[loots.Count - 1];
 
                 int pick = Random.Range(0, last_loot.AccumulatedDice);
-                for (int i = 0; i < _groups.Count; ++i)
+                for (int i = 0; i < loots.Count; ++i)
                 {
-                    var loot = _groups[i];
+                    var loot = loots[i];
                     if (loot.dice > 0 && pick < loot.AccumulatedDice)
                     {
                         return loot.PickRandom();

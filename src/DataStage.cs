@@ -132,18 +132,18 @@ public class DataStage : IData
 
                 // With dice 10, multiplier 1.1 and 3 waiting: 10 × 1.331 = 13.31, rounded up to
                 // 14.
-                double c = Mathf.Pow(mult, count);
-                double e = dices * c;
+                double factor = Mathf.Pow(mult, count);
+                double weighted = dices * factor;
 
                 // Caps each weight so the summed total of the nine types stays within int range.
                 int max = 153391689;
-                if(max <= e)
+                if(max <= weighted)
                 {
-                    e = max;
+                    weighted = max;
                 }
 
                 // 배율 적용
-                dices = Mathf.CeilToInt((float)e);
+                dices = Mathf.CeilToInt((float)weighted);
             }
 
             accumulated += dices;

@@ -18,16 +18,16 @@ public class DataTooltipGroup : IDataGroup
     {
         // Duplicate ids throw; after this only dict holds tooltips.
         dict = new Dictionary<string, DataTooltip>();
-        foreach (var text in data)
+        foreach (var tooltip in data)
         {
-            dict.Add(text.id, text);
+            dict.Add(tooltip.id, tooltip);
         }
 
         data.Clear();
 
-        foreach (DataTooltip text in dict.Values)
+        foreach (DataTooltip tooltip in dict.Values)
         {
-            text.PostSerialize();
+            tooltip.PostSerialize();
         }
     }
 
@@ -48,9 +48,9 @@ public class DataTooltipGroup : IDataGroup
     /// </summary>
     public DataTooltip Find(string id)
     {
-        DataTooltip text = null;
-        dict.TryGetValue(id, out text);
+        DataTooltip tooltip = null;
+        dict.TryGetValue(id, out tooltip);
 
-        return text;
+        return tooltip;
     }
 }

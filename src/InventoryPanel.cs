@@ -22,8 +22,8 @@ internal class InventoryPanel : MonoBehaviour {
     }
 
     public void SetOwner(ICard owner) {
-        foreach (var i in m_slots) {
-            i.SetOwner(owner);
+        foreach (var slot in m_slots) {
+            slot.SetOwner(owner);
         }
     }
 

@@ -102,11 +102,11 @@ public class MainDialog : YesNoDialog
             Sound.Get().PlayClick();
 
             // prepare
-            int targetCount = m_adCount;
+            int prevCount = m_adCount;
             // Cycles 1..max, e.g. max 3 gives 1, 2, 3, 1; a drop below the previous value means a
             // full cycle has passed and an ad is due.
             m_adCount = (m_adCount % m_adMax) + 1;
-            if (m_adCount < targetCount)
+            if (m_adCount < prevCount)
             {
                 // When no ad can be shown, max becomes 1, so the count stays at 1 and no ad is
                 // due on any later retry.

@@ -64,9 +64,9 @@ public class PlayPanel : MonoBehaviour
         // Fits the prefab's aspect inside the free cell area; e.g. a 100x100 free area with a
         // 50x80 prefab gives ratio 1.25 and cells of 62.5x100.
         this.CellSize = remainSize / (Vector2)CellCount;
-        float diffW = this.CellSize.x / loadedPrefabSize.x;
-        float diffH = this.CellSize.y / loadedPrefabSize.y;
-        float ratio = Mathf.Min(diffW, diffH);
+        float ratioW = this.CellSize.x / loadedPrefabSize.x;
+        float ratioH = this.CellSize.y / loadedPrefabSize.y;
+        float ratio = Mathf.Min(ratioW, ratioH);
 
         this.CellSize = loadedPrefabSize * ratio;
 

@@ -540,20 +540,20 @@ class SkillPoison : SkillBase {
 
     /// <summary>
     /// A new poison replaces the old one only if its total damage is higher. Duration 3 × tick 2 =
-    /// 6 beats 2 remaining × 3 = 6? No, so the old one is put back.
+    /// 6 does not beat 2 remaining × 3 = 6, so the old one is put back.
     /// </summary>
     protected override SkillResult OnAttack(ICard target) {
         Sound.Get().PlayPoison();
         var poison = m_caster.Data as DataPoison;
-        var nextDamage = 0;
-        var currentDamage = (poison.duration * poison.tick_damage);
+        var oldDamage = 0;
+        var newDamage = (poison.duration * poison.tick_damage);
         var buff = target.GetBuff(eBuffType.Poison);
         var poisonBuff = buff as BuffPoison;
         if (poisonBuff != null) {
-            nextDamage = (poisonBuff.RemainDuration * poisonBuff.TickDamage);
+            oldDamage = (poisonBuff.RemainDuration * poisonBuff.TickDamage);
             target.RemoveBuff(eBuffType.Poison);
         }
-        if (nextDamage < currentDamage) {
+        if (oldDamage < newDamage) {
             var newBuff = new BuffPoison(poison.duration, target, poison.tick_damage);
             target.AddBuff(newBuff);
         } else if (poisonBuff != null) {

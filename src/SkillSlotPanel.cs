@@ -93,8 +93,8 @@ internal class SkillSlotPanel : MonoBehaviour
             bool changed = charged != m_prevCharge;
             // Scales the text only when charging starts from 0 or reaches max, not at every step
             // in between.
-            bool gaining = (charged == 0);
-            bool isUsing = (charged == m_skill.MaxCool);
+            bool isEmpty = (charged == 0);
+            bool isFull = (charged == m_skill.MaxCool);
 
             m_prevCharge = charged;
 
@@ -102,7 +102,7 @@ internal class SkillSlotPanel : MonoBehaviour
 
             if (changed) 
             { 
-                if (gaining || isUsing) 
+                if (isEmpty || isFull) 
                 { 
                     m_textScaler.StartUpdate(); 
                 } 

@@ -712,19 +712,19 @@ public class Stage : MonoBehaviour {
         var direction = heroMoveOffset.UnitDirection();
         // Edges are taken at the hero's start and landing cells; a move that leaves one of the
         // start edges uses the side-shift path instead.
-        var farEdges = GetEdgeFlag(heroFrom);
-        var nearEdges = GetEdgeFlag(heroFrom + heroMoveOffset);
+        var fromEdges = GetEdgeFlag(heroFrom);
+        var toEdges = GetEdgeFlag(heroFrom + heroMoveOffset);
         CardMoveInfo[] surroundMoveInfos = null;
 
         // 左右に画面があるならそこに
         // 開始終点を移動
         // 主人公の半分ずらす
         bool isSurrounded = false;
-        if (EdgeFlag.None != farEdges) {
-            bool hasUp = EdgeFlag.HasUp(farEdges);
-            bool hasDown = EdgeFlag.HasDown(farEdges);
-            bool hasLeft = EdgeFlag.HasLeft(farEdges);
-            bool hasRight = EdgeFlag.HasRight(farEdges);
+        if (EdgeFlag.None != fromEdges) {
+            bool hasUp = EdgeFlag.HasUp(fromEdges);
+            bool hasDown = EdgeFlag.HasDown(fromEdges);
+            bool hasLeft = EdgeFlag.HasLeft(fromEdges);
+            bool hasRight = EdgeFlag.HasRight(fromEdges);
 
             bool isUp = 0 < direction.row;
             bool isDown = direction.row < 0;
@@ -736,7 +736,7 @@ public class Stage : MonoBehaviour {
 
             // 画面左右の場合、画面部分のセルまで考えると
             // Moveは0になるので、それを除外
-            if ((farEdges & nearEdges) != farEdges) {
+            if ((fromEdges & toEdges) != fromEdges) {
                 var cw90 = isVertical ? direction.GetCCW90() : direction.GetCW90();
                 surroundMoveInfos = GetOthersFromHero(cw90);
                 isSurrounded = true;
